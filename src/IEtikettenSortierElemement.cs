@@ -1,0 +1,121 @@
+using System;
+using GlobaleDefinitionen;
+
+namespace Implementationen
+{
+    public interface IEtikettenSortierElemement
+    {
+        short Key { get; }
+        bool Leeretikett1Vorwerg { get; set; }
+        bool Leeretikett2Vorwerg { get; set; }
+        bool IstLeeretikett { get; }
+        bool IstSeitenwechsel { get; set; }
+
+        bool IstWertGeaendert(Etikettendaten daten);
+    }
+
+    /// <summary>
+    /// One sort element for label printing. It keeps the last value seen, so IstWertGeaendert
+    /// reports a group change. _WertAlt starts at a default that real data is expected not to hold.
+    /// </summary>
+    public abstract class EtikettenSortierElemement<T> : IEtikettenSortierElemement
+    {
+        protected T _WertAlt;
+
+        protected EtikettenSortierElemement(T defaultwert)
+        {
+            _WertAlt = defaultwert;
+            IstLeeretikett = true;
+        }
+
+        public short Key { get; protected set; }
+        public bool Leeretikett1Vorwerg { get; set; }
+        public bool Leeretikett2Vorwerg { get; set; }
+        public bool IstLeeretikett { get; protected set; }
+        public bool IstSeitenwechsel { get; set; }
+
+        public abstract bool IstWertGeaendert(Etikettendaten daten);
+    }
+
+    /// <summary>
+    /// Same check as ArtikelNr, but this element is never an empty label.
+    /// </summary>
+    public class ArtikeletikettElemement : EtikettenSortierElemement<string>
+    {
+        public ArtikeletikettElemement(short key) : base(string.Empty)
+        {
+            Key = key;
+            IstLeeretikett = false;
+        }
+
+        public override bool IstWertGeaendert(Etikettendaten daten)
+        {
+            // Calling this updates the stored value, so a second call with the same data returns
+            // false.
+            if (_WertAlt != daten.Anr)
+            {
+                _WertAlt = daten.Anr;
+                return true;
+            }
+            return false;
+        }
+    }
+
+    public class ArtikelNrEtikettenSortierElemement : EtikettenSortierElemement<string>
+    {
+        public ArtikelNrEtikettenSortierElemement(short key) : base(string.Empty)
+        {
+            Key = key;
+        }
+
+        public override bool IstWertGeaendert(Etikettendaten daten)
+        {
+            if (_WertAlt != daten.Anr)
+            {
+                _WertAlt = daten.Anr;
+                return true;
+            }
+            return false;
+        }
+    }
+
+    public class EgalisierungsNrEtikettenSortierElemement : EtikettenSortierElemement<Int32>
+    {
+        /// <summary>
+        /// -1 as the start value makes the first row count as a change, as long as real numbers are
+        /// not -1.
+        /// </summary>
+        public EgalisierungsNrEtikettenSortierElemement(short key) : base(-1)
+        {
+            Key = key;
+        }
+
+        public override bool IstWertGeaendert(Etikettendaten daten)
+        {
+            if (_WertAlt != daten.EgalisierungsNr)
+            {
+                _WertAlt = daten.EgalisierungsNr;
+                return true;
+            }
+            return false;
+        }
+    }
+
+    public class AnlagedatumEtikettenSortierElemement : EtikettenSortierElemement<DateTime>
+    {
+        public AnlagedatumEtikettenSortierElemement(short key) : base(new DateTime(1990, 1, 1))
+        {
+            Key = key;
+        }
+
+        public override bool IstWertGeaendert(Etikettendaten daten)
+        {
+            if (_WertAlt != daten.Editdat)
+            {
+                _WertAlt = daten.Editdat;
+                return true;
+            }
+            return false;
+        }
+    }
+}
