@@ -14,9 +14,9 @@ private readonly ISchluesselGenerator _SchluesselGenerator;
 
 
 /// <summary>
-/// This constructor sets no key generator, so inserting a new record without a key cannot get one.
+/// New records get their key from a <see cref="DsvrSchluesselGenerator"/>.
 /// </summary>
-public DsvrImplementation():base(new DsvrMapper())
+public DsvrImplementation():this(new DsvrSchluesselGenerator())
 {
 }
 

@@ -4,11 +4,6 @@ using ElvoNex.Implementationen.Druck;
 
 namespace Implementationen
 {
-    public interface IEtikettenSortierElemementlistenErsteller
-    {
-        List<IEtikettenSortierElemement> ErstelleListe(string sortierung);
-    }
-
     public class EtikettenSortierElemementlistenErsteller : IEtikettenSortierElemementlistenErsteller
     {
         private IEtikettenSortierElementErsteller _SortierElementErsteller;

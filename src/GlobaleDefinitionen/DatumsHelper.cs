@@ -1,0 +1,9 @@
+using System;
+
+namespace GlobaleDefinitionen
+{
+    public static class DatumsHelper
+    {
+        public static DateTime Jetzt() => DateTime.Now;
+    }
+}
