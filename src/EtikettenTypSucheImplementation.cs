@@ -22,8 +22,7 @@ namespace Implementationen
         {
             try
             {
-                new DbZugriff().FuehreAus(@"INSERT INTO etty (etty_mandant, etty_ettyp)
-SELECT DISTINCT @mandant, sepp_ettyp FROM sepp WHERE NOT EXISTS (SELECT 1 FROM etty WHERE etty_mandant = @mandant AND etty_ettyp = sepp_ettyp)",
+                new DbZugriff().FuehreAus(@"INSERT INTO etty (etty_mandant, etty_ettyp) SELECT DISTINCT @mandant, sepp_ettyp FROM sepp WHERE NOT EXISTS (SELECT 1 FROM etty WHERE etty_mandant = @mandant AND etty_ettyp = sepp_ettyp)",
                     new Dictionary<string, object> { { "@mandant", parameter.Mandant } });
                 return new FehlerObjekt();
             }

@@ -48,9 +48,20 @@ namespace ElvoNex.Datenzugriff
         {
             return _Fuehreaus(sql, parameter, befehl =>
             {
+                // Zeile für Zeile statt DataTable.Load, das Zeilen mit gleichem Schlüssel zusammenlegt.
                 var tabelle = new DataTable();
                 using (var leser = befehl.ExecuteReader())
-                    tabelle.Load(leser);
+                {
+                    for (var i = 0; i < leser.FieldCount; i++)
+                        tabelle.Columns.Add(leser.GetName(i), typeof(object));
+                    while (leser.Read())
+                    {
+                        var werte = new object[leser.FieldCount];
+                        leser.GetValues(werte);
+                        tabelle.Rows.Add(werte);
+                    }
+                }
+
                 return tabelle;
             });
         }

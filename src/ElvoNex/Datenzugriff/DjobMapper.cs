@@ -39,8 +39,7 @@ namespace ElvoNex.Datenzugriff
         public int KopiereDjobEintrag(ServerParameter parameter, int djobNr, string djobEttyp)
         {
             var neueDjobNr = ErmittleMaxDjobNr(parameter) + 1;
-            var kopiert = _FuehreAus(@"INSERT INTO djob (djob_mandant, djob_jobnr, djob_art, djob_typ, djob_userid, djob_editor, djob_datum, djob_drdatum, djob_status, djob_druck_typ, djob_ettyp, djob_printername)
-SELECT djob_mandant, @p2, djob_art, djob_typ, djob_userid, @p3, @p4, NULL, @p5, djob_druck_typ, @p6, djob_printername FROM djob WHERE djob_mandant = @p0 AND djob_jobnr = @p1",
+            var kopiert = _FuehreAus(@"INSERT INTO djob (djob_mandant, djob_jobnr, djob_art, djob_typ, djob_userid, djob_editor, djob_datum, djob_drdatum, djob_status, djob_druck_typ, djob_ettyp, djob_printername) SELECT djob_mandant, @p2, djob_art, djob_typ, djob_userid, @p3, @p4, NULL, @p5, djob_druck_typ, @p6, djob_printername FROM djob WHERE djob_mandant = @p0 AND djob_jobnr = @p1",
                 parameter.Mandant, djobNr, neueDjobNr, parameter.Editor, DatumsHelper.Jetzt(), DjobStatusEnum.Startklar, djobEttyp);
             return kopiert == 1 ? neueDjobNr : 0;
         }
