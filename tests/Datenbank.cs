@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using ElvoNex.Datenzugriff;
 using Xunit;
@@ -21,6 +22,6 @@ namespace Implementationen.Tests
 
         protected static void Sql(string sql) => new DbZugriff().FuehreAus(sql, new Dictionary<string, object>());
 
-        protected static object Wert(string sql) => new DbZugriff().LiesWert(sql, new Dictionary<string, object>());
+        protected static string Wert(string sql) => Convert.ToString(new DbZugriff().LiesWert(sql, new Dictionary<string, object>()), CultureInfo.InvariantCulture);
     }
 }

@@ -41,8 +41,8 @@ namespace Implementationen.Tests
 
             Assert.Equal("Der Drucker konnte nicht gelöscht werden.", verwendet.Fehlermeldungen.Single().Anzeigetext);
             Assert.False(frei.HatFehler());
-            Assert.Equal(1L, Wert("SELECT COUNT(*) FROM dsvr"));
-            Assert.Equal(0L, Wert("SELECT COUNT(*) FROM dsvb"));
+            Assert.Equal("1", Wert("SELECT COUNT(*) FROM dsvr"));
+            Assert.Equal("0", Wert("SELECT COUNT(*) FROM dsvb"));
         }
 
         [Fact]
@@ -80,8 +80,8 @@ namespace Implementationen.Tests
             Assert.True(service.WirdReferenziert(_Parameter, "ETI_B"));
             Assert.False(service.WirdReferenziert(_Parameter, "ETI_A"));
             Assert.False(service.LoescheReportZuordnungen(_Parameter, "ETI_A").HatFehler());
-            Assert.Equal(3L, Wert("SELECT SUM(dsvr_key_dsvr) FROM dsvr"));
-            Assert.Equal(0L, Wert("SELECT COUNT(*) FROM dsvb"));
+            Assert.Equal("3", Wert("SELECT SUM(dsvr_key_dsvr) FROM dsvr"));
+            Assert.Equal("0", Wert("SELECT COUNT(*) FROM dsvb"));
         }
 
         [Fact]

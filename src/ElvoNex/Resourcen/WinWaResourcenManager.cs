@@ -15,7 +15,7 @@ namespace ElvoNex.Resourcen
     /// <summary>Die Reporttexte aus WinWaResourcen.resx.</summary>
     public class WinWaResourcenManager : IWinWaResourcenManager
     {
-        private static readonly ResourceManager _Manager = new ResourceManager("ElvoNex.Resourcen.WinWaResourcen", typeof(WinWaResourcenManager).Assembly);
+        private static readonly ResourceManager _Manager = new ResourceManager("Implementationen.ElvoNex.Resourcen.WinWaResourcen", typeof(WinWaResourcenManager).Assembly);
 
         private CultureInfo _Kultur = CultureInfo.InvariantCulture;
 
