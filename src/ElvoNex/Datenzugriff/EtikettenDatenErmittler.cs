@@ -33,7 +33,7 @@ namespace ElvoNex.Datenzugriff
 SELECT deti_key_agru AS KeyAgru, deti_key_aaus AS KeyAaus, deti_pos_ref AS pos_ref, deti_menge AS Menge,
        COALESCE(deti_key_kund, -1) AS KeyKund, deti_editdat AS editdat, deti_vk_akt AS Vk_akt, deti_mond AS Vk_mond,
        deti_soll AS Vk_soll, deti_redu AS Vk_redu, deti_ek_brutto AS EBrutto, deti_ek_netto AS EkNetto,
-       agru_anr AS anr, agru_libez AS Matchcode, agru_wgr AS Warengruppe, agru_saison AS Saison,
+       agru_anr AS anr, COALESCE(agru_libez, '') AS Matchcode, agru_wgr AS Warengruppe, agru_saison AS Saison,
        agru_trmk AS Handelsmarke, agru_model AS Model, aaus_lianr AS Bestellnummer, aaus_farbe AS Farbe,
        aaus_weite AS Weite, aaus_lagerplatz AS Lagerplatz, aaus_kontrnr AS KontrNr, aaus_kontrnr AS EgalisierungsNr,
        aaus_bild_name AS Bild, grps_druck AS Groesse, fili_fili AS fili, fili_kurz AS Fili_Kurz,
