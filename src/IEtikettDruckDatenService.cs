@@ -12,8 +12,10 @@ namespace Implementationen
         [OperationContract]
         ObservableCollection<EtikettDruckDaten> HoleFuer(ServerParameter serverParameter, EtikettenDruckParameter etikettenDruckParameter);
 
-        /// <summary>Führt das erweiterte Etikettenstatement für den Job der Einstellungen aus.</summary>
-        [OperationContract]
+        /// <summary>
+        /// Führt das erweiterte Etikettenstatement für den Job der Einstellungen aus; kein
+        /// Vorgang des Services, damit kein Client SQL schicken kann.
+        /// </summary>
         EtikettenErgebnis HoleEtikettenDatenFuer(ServerParameter serverParameter, EtikettenParameter etikettenParameter, string sqlStatement);
     }
 }

@@ -92,8 +92,6 @@ SELECT deti_key_agru AS KeyAgru, deti_key_aaus AS KeyAaus, deti_pos_ref AS pos_r
             var stuecke = zeilen.Clone();
             foreach (DataRow zeile in zeilen.Rows)
             {
-                if (etikettenParameter.Filiale != null && etikettenParameter.Filiale != zeile["fili"].ToString())
-                    continue;
                 for (var stueck = 0; stueck < (int)Spaltenwert.Konvertiere(zeile["Menge"], typeof(int)); stueck++)
                     stuecke.ImportRow(zeile);
             }

@@ -11,7 +11,6 @@ namespace ElvoNex.Datenzugriff
         public string Sprache { get; set; }
         /// <summary>Die Sortierung der Etikettenliste (Option 125): 2 nach Filiale, sonst nach Artikel.</summary>
         public byte Sortierung { get; set; }
-        /// <summary>Nur die Etiketten dieser Filiale; null für alle.</summary>
         public string Filiale { get; set; }
         public string Sortierungsliste { get; set; }
         public int AnzahlLeereEtiketten { get; set; }

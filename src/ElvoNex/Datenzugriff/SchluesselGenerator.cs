@@ -19,7 +19,7 @@ namespace ElvoNex.Datenzugriff
     /// Zählt den letzten Schlüssel je Mandant und Tabelle in der Tabelle schl hoch; beim ersten
     /// Aufruf beginnt er nach dem größten Schlüssel &lt;tabelle&gt;_key_&lt;tabelle&gt; der Tabelle.
     /// </summary>
-    public class SchluesselGeneratorBasis : MapperBasis<SchluesselGeneratorBasis.Schl>, ISchluesselGeneratorBasis
+    public class SchluesselGeneratorBasis : MapperBasis<object>, ISchluesselGeneratorBasis
     {
         public SchluesselGeneratorBasis()
             : base("schl", "schl_mandant", "schl_tabelle")
@@ -36,14 +36,6 @@ namespace ElvoNex.Datenzugriff
 
             return System.Convert.ToInt32(_LiesWert("SELECT schl_letzter FROM schl WHERE schl_mandant = @p0 AND schl_tabelle = @p1",
                 parameter.Mandant, tabelle));
-        }
-
-        /// <summary>Der letzte vergebene Schlüssel einer Tabelle (Tabelle schl).</summary>
-        public class Schl
-        {
-            public int schl_mandant { get; set; }
-            public string schl_tabelle { get; set; }
-            public int schl_letzter { get; set; }
         }
     }
 
