@@ -2,6 +2,7 @@ using GlobaleDefinitionen;
 
 namespace ElvoNex.Datenzugriff
 {
+    /// <summary>Die Mapper der Tabellen, die keine eigenen Abfragen brauchen: daee, dale und dsvb.</summary>
     public interface IDaeeMapper : IMapperBasis<Daee>
     {
     }
