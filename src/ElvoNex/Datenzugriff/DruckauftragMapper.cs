@@ -24,8 +24,8 @@ namespace ElvoNex.Datenzugriff
 
     public class DruckauftragMapper : MapperBasis<Druckauftrag>, IDruckauftragMapper
     {
-        private const string _Select = "SELECT dauf.*, dsvr_rechnername, dsvr_reportname FROM dauf LEFT JOIN dsvr ON dsvr_mandant = dauf_mandant AND dsvr_key_dsvr = dauf_key_dsvr";
-        private const string _Reihenfolge = "dauf_anlagedatum, dauf_key_dauf";
+        protected override string Select => "SELECT dauf.*, dsvr_rechnername, dsvr_reportname FROM dauf LEFT JOIN dsvr ON dsvr_mandant = dauf_mandant AND dsvr_key_dsvr = dauf_key_dsvr";
+        protected override string Reihenfolge => "dauf_anlagedatum, dauf_key_dauf";
 
         public DruckauftragMapper()
             : base("dauf", "dauf_mandant", "dauf_key_dauf")
@@ -34,21 +34,21 @@ namespace ElvoNex.Datenzugriff
 
         public ObservableCollection<Druckauftrag> HoleDruckauftraege(ServerParameter parameter)
         {
-            return _MitFehlerbehandlung(() => _LiesMitFilter<Druckauftrag>(_Select, _DesMandanten(parameter), _Reihenfolge));
+            return HoleAlleFuerFilter(parameter, _DesMandanten(parameter).ToList());
         }
 
         public Druckauftrag HoleDruckauftragFuer(ServerParameter parameter, string rechnerName)
         {
-            return _LiesMitFilter<Druckauftrag>(_Select, _DesMandanten(parameter).Concat(new[]
+            return _LiesMitFilter<Druckauftrag>(Select, _DesMandanten(parameter).Concat(new[]
             {
                 Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich, "LOWER(dsvr_rechnername)", rechnerName.ToLower()),
                 Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich, "dauf_status", DaufStatusEnum.DruckauftragAngelegt)
-            }), _Reihenfolge).FirstOrDefault();
+            }), Reihenfolge).FirstOrDefault();
         }
 
         public Druckauftrag HoleEtikettenDruckauftragFuer(ServerParameter parameter, string rechnerName, int druckauftragNummer)
         {
-            return _LiesMitFilter<Druckauftrag>(_Select, _DesMandanten(parameter).Concat(new[]
+            return _LiesMitFilter<Druckauftrag>(Select, _DesMandanten(parameter).Concat(new[]
             {
                 Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich, "LOWER(dsvr_rechnername)", rechnerName.ToLower()),
                 Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich, "dauf_key_dauf", druckauftragNummer)

@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using GlobaleDefinitionen;
 
 namespace ElvoNex.Datenzugriff
@@ -14,7 +12,7 @@ namespace ElvoNex.Datenzugriff
     /// <summary>Die Etikettenzeilen (deti) mit den Angaben ihres Druckjobs (djob).</summary>
     public class DruckjobsEtikettenDatenMapper : MapperBasis<DruckjobsEtikettenDaten>, IDruckjobsEtikettenDatenMapper
     {
-        private const string _Select = @"SELECT deti_mandant AS Mandant, deti_jobnr AS DjobNr, djob_ettyp AS DjobEttyp, deti_status AS DetiStatus,
+        protected override string Select => @"SELECT deti_mandant AS Mandant, deti_jobnr AS DjobNr, djob_ettyp AS DjobEttyp, deti_status AS DetiStatus,
  deti_key_agru AS KeyAgru, deti_key_aaus AS KeyAaus, deti_key_fili AS KeyFili, deti_pos_ref AS PosRef, deti_buchart AS Buchart,
  deti_aktion AS Aktion, deti_vk_ab AS VkAb, deti_menge AS Menge, deti_vk_akt AS VkAkt, deti_mond AS Uvp, deti_soll AS VkSoll,
  deti_redu AS VkRedu, deti_anlagedatum AS Anlagedatum, deti_editdat AS EditDat, deti_ek_brutto AS EkBrutto, deti_ek_netto AS EkNetto
@@ -25,11 +23,7 @@ FROM deti JOIN djob ON djob_mandant = deti_mandant AND djob_jobnr = deti_jobnr";
         {
         }
 
-        public override ObservableCollection<DruckjobsEtikettenDaten> HoleAlleFuerFilter(ServerParameter parameter, IList<Filterkriterium> filter)
-        {
-            return _MitFehlerbehandlung(() => _LiesMitFilter<DruckjobsEtikettenDaten>(_Select, filter, "deti_jobnr, deti_key_agru, deti_key_aaus, deti_key_fili, deti_pos_ref"))
-                   ?? new ObservableCollection<DruckjobsEtikettenDaten>();
-        }
+        protected override string Reihenfolge => "deti_jobnr, deti_key_agru, deti_key_aaus, deti_key_fili, deti_pos_ref";
 
         public override FehlerObjekt Loesche(ServerParameter parameter, DruckjobsEtikettenDaten element)
         {

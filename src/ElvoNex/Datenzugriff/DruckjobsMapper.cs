@@ -53,11 +53,7 @@ namespace ElvoNex.Datenzugriff
 
         public Ergebnis LoescheDruckjobs(ServerParameter parameter, IList<int> listeDjobnummer)
         {
-            _DjobMapper.LoescheFuerFilter(parameter, new List<Filterkriterium>
-            {
-                Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich, "djob_mandant", parameter.Mandant),
-                Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.SelectIn, "djob_jobnr", listeDjobnummer)
-            });
+            _DjobMapper.LoescheFuerFilter(parameter, Filterkriterium.FilterkriterienFuer(Filtertyp.Und, Operator.SelectIn, "djob_jobnr", listeDjobnummer));
             return _DjobMapper.AktuelleFehlermeldungen.HatFehler() ? Ergebnis.Fehlschlag(_DjobMapper.AktuelleFehlermeldungen) : Ergebnis.Erfolg();
         }
     }

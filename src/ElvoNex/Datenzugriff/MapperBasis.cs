@@ -52,6 +52,12 @@ namespace ElvoNex.Datenzugriff
 
         protected IDbZugriff DbZugriff => _DbZugriff ?? (_DbZugriff = new DbZugriff());
 
+        /// <summary>Das SELECT, mit dem HoleAlleFuerFilter liest; der Filter wird als WHERE angehängt.</summary>
+        protected virtual string Select => $"SELECT * FROM {Tabelle}";
+
+        /// <summary>Die Spalten des ORDER BY von HoleAlleFuerFilter; null für keine Sortierung.</summary>
+        protected virtual string Reihenfolge => null;
+
         public virtual void InitialisiereMapper(IDbZugriff dbZugriff)
         {
             _DbZugriff = dbZugriff;
@@ -59,7 +65,7 @@ namespace ElvoNex.Datenzugriff
 
         public virtual ObservableCollection<T> HoleAlleFuerFilter(ServerParameter parameter, IList<Filterkriterium> filter)
         {
-            var ergebnis = _MitFehlerbehandlung(() => _LiesMitFilter<T>($"SELECT * FROM {Tabelle}", filter));
+            var ergebnis = _MitFehlerbehandlung(() => _LiesMitFilter<T>(Select, filter, Reihenfolge));
             return ergebnis ?? new ObservableCollection<T>();
         }
 

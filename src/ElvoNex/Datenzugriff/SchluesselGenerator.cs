@@ -22,7 +22,7 @@ namespace ElvoNex.Datenzugriff
     public class SchluesselGeneratorBasis : MapperBasis<object>, ISchluesselGeneratorBasis
     {
         public SchluesselGeneratorBasis()
-            : base("schl", "schl_mandant", "schl_tabelle")
+            : base("schl")
         {
         }
 
