@@ -31,11 +31,7 @@ namespace Implementationen
 
         public ObservableCollection<Opti> HoleOptionenMitKeyListeFuer(ServerParameter serverParameter, string keyListe)
         {
-            return HoleAlleFuerFilter(serverParameter, new[]
-            {
-                Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich, "opti_mandant", serverParameter.Mandant),
-                Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.SelectIn, "opti_key", keyListe)
-            });
+            return HoleAlleFuerFilter(serverParameter, Filterkriterium.FilterkriterienFuer(Filtertyp.Und, Operator.SelectIn, "opti_key", keyListe));
         }
     }
 }

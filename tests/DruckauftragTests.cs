@@ -82,12 +82,14 @@ namespace Implementationen.Tests
         [Fact]
         public void Auftraege_loeschen_nach_Nummer_und_nach_Job_und_Status_setzen()
         {
+            Sql("INSERT INTO dauf VALUES (2, 12, 1, 5, '2026-12-06 09:00:00', 2, NULL, 0, 7, NULL); INSERT INTO daee (daee_mandant, daee_key_dauf) VALUES (2, 12)");
+
             Assert.True(_Service.LoescheDruckauftraege(_Parameter, new List<int> { 13 }).Erfolgreich());
             Assert.True(_Service.LoescheDruckauftraegeAnhandDjobNummer(_Parameter, new List<int> { 5 }).Erfolgreich());
             Assert.True(_Service.SetzeDruckauftraegeStatus(_Parameter, new List<int> { 12 }, DaufStatusEnum.Fehlerdruck).Erfolgreich());
 
-            Assert.Equal("12:4", Wert("SELECT GROUP_CONCAT(dauf_key_dauf || ':' || dauf_status) FROM dauf"));
-            Assert.Equal("12", Wert("SELECT GROUP_CONCAT(daee_key_dauf) FROM daee"));
+            Assert.Equal("1:12:4,2:12:2", Wert("SELECT GROUP_CONCAT(dauf_mandant || ':' || dauf_key_dauf || ':' || dauf_status) FROM (SELECT * FROM dauf ORDER BY 1)"));
+            Assert.Equal("2", Wert("SELECT COUNT(*) FROM daee WHERE daee_key_dauf = 12"));
             Assert.Equal("0", Wert("SELECT COUNT(*) FROM dale"));
         }
     }

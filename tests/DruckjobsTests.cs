@@ -44,6 +44,7 @@ namespace Implementationen.Tests
         [Fact]
         public void HoleEtikettenDaten_gibt_die_Etikettenzeilen_des_Jobs_mit_seinem_Layout()
         {
+            Sql("INSERT INTO djob (djob_mandant, djob_jobnr, djob_ettyp) VALUES (2, 5, 'ETI_B'); INSERT INTO deti (deti_mandant, deti_jobnr, deti_key_agru, deti_key_aaus, deti_key_fili, deti_pos_ref, deti_menge) VALUES (2, 5, 300, 1, 1, 1, 4)");
             var daten = _Service.HoleEtikettenDaten(_Parameter, 5).Inhalt;
 
             Assert.Equal(new[] { (100, 1, 2), (100, 2, 1), (200, 1, 1) }, daten.Select(x => (x.KeyAgru, x.KeyFili, x.Menge)));

@@ -34,7 +34,7 @@ namespace ElvoNex.Datenzugriff
 
         public ObservableCollection<Druckauftrag> HoleDruckauftraege(ServerParameter parameter)
         {
-            return HoleAlleFuerFilter(parameter, _DesMandanten(parameter).ToList());
+            return HoleAlleFuerFilter(parameter, new List<Filterkriterium>());
         }
 
         public Druckauftrag HoleDruckauftragFuer(ServerParameter parameter, string rechnerName)

@@ -35,7 +35,6 @@ namespace ElvoNex.Datenzugriff
         {
             var jobs = HoleAlleFuerFilter(parameter, filter.Concat(new[]
             {
-                Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich, "djob_mandant", parameter.Mandant),
                 Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich, "djob_art", art),
                 Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich, "djob_typ", typ)
             }).ToList());

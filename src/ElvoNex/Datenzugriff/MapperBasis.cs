@@ -52,7 +52,7 @@ namespace ElvoNex.Datenzugriff
 
         protected IDbZugriff DbZugriff => _DbZugriff ?? (_DbZugriff = new DbZugriff());
 
-        /// <summary>Das SELECT, mit dem HoleAlleFuerFilter liest; der Filter wird als WHERE angehängt.</summary>
+        /// <summary>Das SELECT, mit dem HoleAlleFuerFilter liest; Filter und Mandant werden als WHERE angehängt.</summary>
         protected virtual string Select => $"SELECT * FROM {Tabelle}";
 
         /// <summary>Die Spalten des ORDER BY von HoleAlleFuerFilter; null für keine Sortierung.</summary>
@@ -63,9 +63,11 @@ namespace ElvoNex.Datenzugriff
             _DbZugriff = dbZugriff;
         }
 
+        /// <summary>Die Elemente des Mandanten aus dem Parameter, auf die der Filter passt.</summary>
         public virtual ObservableCollection<T> HoleAlleFuerFilter(ServerParameter parameter, IList<Filterkriterium> filter)
         {
-            var ergebnis = _MitFehlerbehandlung(() => _LiesMitFilter<T>(Select, filter, Reihenfolge));
+            var desMandanten = Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich, Tabelle + "_mandant", parameter.Mandant);
+            var ergebnis = _MitFehlerbehandlung(() => _LiesMitFilter<T>(Select, (filter ?? new List<Filterkriterium>()).Append(desMandanten), Reihenfolge));
             return ergebnis ?? new ObservableCollection<T>();
         }
 
