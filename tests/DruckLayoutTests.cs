@@ -59,7 +59,7 @@ namespace Implementationen.Tests
             var ohnePfad = new DruckLayoutImplementation().HoleBilderlisteDruckLayouts(_Parameter, 300);
 
             Assert.Equal($"Die Reportlayouts konnten nicht geladen werden: Der Pfad {Path.Combine(_Basispfad, "Reports")} existiert nicht.", ohneOrdner.Fehler.ToString());
-            Assert.True(ohnePfad.Fehlerhaft());
+            Assert.Equal((ErgebnisArt.Fehlschlag, ErgebnisArt.UnerwarteterFehler), (ohneOrdner.Art, ohnePfad.Art));
             Assert.Contains("IposBasisPfad in Optionen nicht festgelegt", ohnePfad.Fehler.ToString());
         }
     }

@@ -21,15 +21,18 @@ namespace GlobaleDefinitionen
         }
     }
 
-    /// <summary>Ein unerwarteter Fehler.</summary>
-    public class ErgebnisUnerwarteterFehler : ErgebnisException
+    /// <summary>Ein unerwarteter Fehler; keine <see cref="ErgebnisException"/>, damit er nicht als Fehlschlag endet.</summary>
+    public class ErgebnisUnerwarteterFehler : Exception
     {
-        public ErgebnisUnerwarteterFehler(string meldung) : base(new FehlerObjekt(meldung, null))
+        public ErgebnisUnerwarteterFehler(string meldung) : this(new FehlerObjekt(meldung, null))
         {
         }
 
-        public ErgebnisUnerwarteterFehler(FehlerObjekt fehler) : base(fehler)
+        public ErgebnisUnerwarteterFehler(FehlerObjekt fehler) : base(fehler.ToString())
         {
+            Fehler = fehler;
         }
+
+        public FehlerObjekt Fehler { get; }
     }
 }
