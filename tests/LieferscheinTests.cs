@@ -28,9 +28,11 @@ namespace Implementationen.Tests
         [Fact]
         public void HoleLieferscheineFuer_fasst_die_Zeilen_zu_Lieferscheinen_mit_Groessen_Mengen_und_Barcode()
         {
+            Sql("UPDATE aaus SET aaus_bild_name = 'halbschuh_dario_cognac.jpg' WHERE aaus_key_agru = 100");
             var daten = _Hole();
 
             Assert.Equal("1.1:LS100 1.2:LS200 2.1:LS101", _Plaetze(daten));
+            Assert.Equal("halbschuh_dario_cogn", daten.DatenQuelle[0].BildnameString);
             var erster = daten.DatenQuelle[0];
             Assert.Equal(("T", "4", "Gr. 40 41", "40", "2", "0", "41", "2", "1"), (erster.Status, erster.Menge, erster.Groessen, erster.Groesse01, erster.Menge01, erster.Offen01, erster.Groesse02, erster.Menge02, erster.Offen02));
             Assert.Equal(("Lieferschein", "Lowa (4711)", "L-100", "R1", "01.12.2026", "Mitte (10) -> Nord (20)", "20", "10"),
