@@ -32,12 +32,11 @@ namespace Implementationen
         /// <returns>Ergebnisliste der Suche</returns>
         public Ergebnis<ObservableCollection<IAbbildung>> HoleSuchergebnisFuer(ServerParameter parameter, string suchText, int maximaleAnzahlTreffer, GruppierungsebeneTyp gruppierungsebeneTyp, string filter = "")
         {
-            // Label types are copied before every search. If the copy fails or returns null, an
-            // empty success is returned instead of an error, so callers cannot tell a failure from
-            // a search with no hits.
+            // Label types are copied before every search. If the copy fails or returns null, a
+            // failure with an empty list is returned.
             var erg = _EtikettenTypSucheImplementation.KopiereEtikettenVonSeppInIpos(parameter);
             if (erg == null || erg.HatFehler())
-                return Ergebnis<ObservableCollection<IAbbildung>>.Erfolg(new ObservableCollection<IAbbildung>());
+                return Ergebnis<ObservableCollection<IAbbildung>>.Fehlschlag(erg, new ObservableCollection<IAbbildung>());
 
             // The filter argument is ignored, and an empty filter is always passed on.
             var daten = _DsvrSucheMapper.HoleSuchergebnisFuerTyp(parameter, suchText, maximaleAnzahlTreffer, gruppierungsebeneTyp, "");
@@ -53,11 +52,11 @@ namespace Implementationen
         /// <param name="gruppierungsebeneTyp">Gewählter Gruppierungstyp</param>
         public Ergebnis<ObservableCollection<DsvrSuche>> HoleSuchergebnisFuer(ServerParameter serverParameter, string rechnerName, System.Collections.Generic.IList<string> druckLayouts, GruppierungsebeneTyp gruppierungsebeneTyp)
         {
-            // Label types are copied first here as well, and a failed copy again gives an empty
-            // success result.
+            // Label types are copied first here as well, and a failed copy again gives a failure
+            // with an empty list.
             var erg = _EtikettenTypSucheImplementation.KopiereEtikettenVonSeppInIpos(serverParameter);
             if (erg == null || erg.HatFehler())
-                return Ergebnis<ObservableCollection<DsvrSuche>>.Erfolg(new ObservableCollection<DsvrSuche>());
+                return Ergebnis<ObservableCollection<DsvrSuche>>.Fehlschlag(erg, new ObservableCollection<DsvrSuche>());
 
             var daten = _DsvrSucheMapper.HoleSuchergebnisFuerTyp(serverParameter, rechnerName, druckLayouts, gruppierungsebeneTyp);
             // A null result from the mapper is returned as an empty collection, never as null.

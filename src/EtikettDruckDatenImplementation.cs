@@ -98,7 +98,7 @@ namespace Implementationen
 
         private void _ErmittelKunden(IEnumerable<Etikettendaten> daten)
         {
-            var kundenEtiketts = daten.Where(x => x.KeyKund != -1 || x.KeyKund == null);
+            var kundenEtiketts = daten.Where(x => x.KeyKund != -1 && x.KeyKund != null);
             if (!kundenEtiketts.Any())
                 return;
 

@@ -71,12 +71,10 @@ namespace Implementationen
             }
 
             // The last open change label of each kind gets its text only after the loop, because
-            // its count is complete only here. A position of 0 is taken to mean no change label
-            // was made, so a change label at index 0 (no blank labels, no blank or page-break
-            // labels before it) is not closed here.
-            if (_PosWechselArtikelVorher > 0)
+            // its count is complete only here. A position of -1 means no change label was made.
+            if (_PosWechselArtikelVorher >= 0)
                 _SetzeArtikelWechselText();
-            if (_PosWechselFilialeVorher > 0)
+            if (_PosWechselFilialeVorher >= 0)
                 _SetzeFilialWechselText();
 
             // Numbering starts at 0 and runs over all entries, blank and change labels included,
@@ -102,12 +100,12 @@ namespace Implementationen
         {
             if (etikettendaten == null)
                 return;
-            // If no record has an article, barcodes are skipped. If only some records have one,
-            // the loop below still reads Art on every record.
+            // If no record has an article, barcodes are skipped. Records without an article get no
+            // barcode.
             if (etikettendaten.All(ed => ed.Art == null))
                 return;
 
-            foreach (var daten in etikettendaten)
+            foreach (var daten in etikettendaten.Where(ed => ed.Art != null))
                 daten.Art.Barcode = _ErstelleBarcodeAus(daten.KeyAgru, daten.Art.KeyAaus, daten.Pos_ref);
         }
 
@@ -125,8 +123,7 @@ namespace Implementationen
         /// </summary>
         private List<EtikettDruckDaten> _ErstelleListeOhneTrennEtiketten(ServerParameter serverParameter, EtikettenErgebnis etikettenErgebnis, IList<EtikettDruckDaten> druckDaten)
         {
-            // Set again here because _SetzeEinstellungen may have failed before it assigned
-            // _ServerParameter.
+            // _SetzeEinstellungen has set it already, before anything that can fail.
             _ServerParameter = serverParameter;
             druckDaten.AddRange(etikettenErgebnis.Daten.Select(_ErstelleDruckdaten));
             return _ErstelleEtikettenIndex(druckDaten.ToList());
@@ -134,19 +131,20 @@ namespace Implementationen
 
         private void _SetzeEinstellungen(ServerParameter serverParameter, string sortierung)
         {
-            // Any failure is logged and not thrown. Assignments made before the failure are kept,
-            // and the ones after it are not made, so for example the counters from an earlier call
-            // remain.
+            // Any failure is logged and not thrown. The server parameters and counters are set
+            // first, and the sort list only after the resources that change labels need, so when
+            // either one fails the labels are made without change labels.
+            _ServerParameter = serverParameter;
+            _PosWechselArtikelVorher = -1;
+            _PosWechselFilialeVorher = -1;
+            _AnzahlArtikelEtiketten = 0;
+            _AnzahlFilialenEtiketten = 0;
+            _Sortliste = null;
             try
             {
-                _Sortliste = _EtikettenSortierElemementlistenErsteller.ErstelleListe(sortierung);
                 _ResourcenManager = WinWaResourcenManager.ErstelleResourcenManager(serverParameter.Sprache);
+                _Sortliste = _EtikettenSortierElemementlistenErsteller.ErstelleListe(sortierung);
                 _ArtikelFormatstring = _OptiService.HoleStringWert(serverParameter, Optikey.Ausgabeformat_Artikelnummer);
-                _ServerParameter = serverParameter;
-                _PosWechselArtikelVorher = 0;
-                _PosWechselFilialeVorher = 0;
-                _AnzahlArtikelEtiketten = 0;
-                _AnzahlFilialenEtiketten = 0;
             }
             catch (Exception ex)
             {
@@ -176,11 +174,9 @@ namespace Implementationen
             {
                 case Sortierkriterien.ArtikelEtikett:
                 case Sortierkriterien.ArtikelEtikettDesc:
-                    // The previous article change label is closed with its count before its
-                    // position is overwritten. On the first change this writes to index 0 with a
-                    // count of 0, and that entry is later renumbered but may also get a change
-                    // text.
-                    if (_Druckdaten.Any())
+                    // The previous article change label, if there is one, is closed with its
+                    // count before its position is overwritten.
+                    if (_PosWechselArtikelVorher >= 0)
                         _SetzeArtikelWechselText();
 
                     _PosWechselArtikelVorher = _Druckdaten.Count;
@@ -188,7 +184,7 @@ namespace Implementationen
                     break;
                 case Sortierkriterien.Filialwechseletikett:
                 case Sortierkriterien.FilialwechseletikettDesc:
-                    if (_Druckdaten.Any())
+                    if (_PosWechselFilialeVorher >= 0)
                         _SetzeFilialWechselText();
 
                     _PosWechselFilialeVorher = _Druckdaten.Count;

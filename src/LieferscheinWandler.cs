@@ -236,11 +236,11 @@ namespace Implementationen
                                    T_EmpfangAm = _ResourcenManager["EmpfangAm"],
                                    T_VkSoll = _ResourcenManager["vksoll"],
                                    VkSoll =
-                                       lsDaten.Groessen.First()
+                                       lsDaten.Groessen.OrderBy(g => g.PosRef).First()
                                               .VkSollChargeBrutto,
                                    T_VkAkt = _ResourcenManager["VkAkt"],
                                    VkAkt =
-                                       lsDaten.Groessen.First()
+                                       lsDaten.Groessen.OrderBy(g => g.PosRef).First()
                                               .VkAktBrutto,
                                    T_Menge = _ResourcenManager["Menge"],
                                    Menge = lsDaten.Menge.ToString(CultureInfo.InvariantCulture),

@@ -39,6 +39,33 @@ namespace Implementationen.Tests
         }
 
         [Fact]
+        public void Ohne_Leeretiketten_wird_das_einzige_Wechseletikett_mit_seiner_Menge_abgeschlossen()
+        {
+            Sql("UPDATE daee SET daee_sortierung = '79', daee_start_etikett = 1; DELETE FROM deti WHERE deti_key_agru = 200");
+
+            var etiketten = new DruckauftragImplementation().HoleEtikettenFuer(_Parameter, 21).Inhalt;
+
+            Assert.Equal("123-456 Menge 3 Hersteller Lowa Herst.-Art.-Nr. L-100", _Beschreibe(etiketten[0]));
+            Assert.Equal(3, etiketten[0].AnzahlArtikel);
+        }
+
+        [Fact]
+        public void Etiketten_ohne_Artikel_bekommen_keinen_Barcode_die_anderen_schon()
+        {
+            var daten = new List<Etikettendaten>
+            {
+                new Etikettendaten { Anr = "123456", Matchcode = "", Fili = "10", KeyAgru = 100, Pos_ref = 1, Art = new Art { KeyAaus = 1 } },
+                new Etikettendaten { Anr = "654321", Matchcode = "", Fili = "10", KeyAgru = 200, Pos_ref = 1 }
+            };
+
+            var etiketten = new EtikettenWandler().Wandle(_Parameter, new EtikettenErgebnis { Daten = daten }, "19", 0);
+
+            Assert.Equal(new[] { "123-456/10", "654-321/10" }, etiketten.Select(_Beschreibe));
+            Assert.Equal("0100010001018", etiketten[0].Art.Barcode);
+            Assert.Null(etiketten[1].Art);
+        }
+
+        [Fact]
         public void Datenetiketten_tragen_Barcode_ART_Felder_und_nur_mit_Picture_im_Layout_den_Bildnamen()
         {
             var ohneBild = new DruckauftragImplementation().HoleEtikettenFuer(_Parameter, 21).Inhalt.Where(x => x.Ettyp == "Daten").ToList();
