@@ -274,11 +274,11 @@ namespace Implementationen
                         Operator.KleinerGleich, "djob_datum",
                         filterParameter.DatumBis.Value.SetzeZeitAufTagesEnde()));
 
-                // Open status filters on status 1; without this flag, jobs of every status are
+                // Open status filters on Startklar; without this flag, jobs of every status are
                 // returned.
                 if (filterParameter.StatusOffen)
                     filterkriterien.Add(Filterkriterium.FilterkriteriumFuer(Filtertyp.Und, Operator.Gleich,
-                        "djob_status", 1));
+                        "djob_status", (int)DjobStatusEnum.Startklar));
 
                 return Mapper.HoleAlleFuerFilter(serverParameter, filterkriterien, (int)djobart.Etiketten,
                     (int)djobstyp.Eigen);

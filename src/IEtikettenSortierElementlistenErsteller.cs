@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ElvoNex.Implementationen.Druck;
+using GlobaleDefinitionen;
 
 namespace Implementationen
 {
@@ -83,8 +84,10 @@ namespace Implementationen
         private static bool _SollEinSortierelementErstelltWerden(bool leer1, bool leer2, bool seitenumbruch,
                                                                 short sortierSchluessel)
         {
-            return !leer1 && !leer2 && !seitenumbruch && sortierSchluessel != 79 && sortierSchluessel != 80 &&
-                   sortierSchluessel != 81 && sortierSchluessel != 82 && sortierSchluessel != 43 && sortierSchluessel != 44 &&
+            return !leer1 && !leer2 && !seitenumbruch &&
+                   sortierSchluessel != Sortierkriterien.ArtikelEtikett && sortierSchluessel != Sortierkriterien.ArtikelEtikettDesc &&
+                   sortierSchluessel != Sortierkriterien.Filialwechseletikett &&
+                   sortierSchluessel != Sortierkriterien.FilialwechseletikettDesc && sortierSchluessel != 43 && sortierSchluessel != 44 &&
                    sortierSchluessel != 77 && sortierSchluessel != 78 && sortierSchluessel != 83 &&
                    sortierSchluessel != 84;
         }

@@ -74,9 +74,9 @@ namespace Implementationen
 
             _ResourcenManager.SetzeKulturAusSprache(serverParameter.Sprache);
 
-            // Reads the article number format string through option 189 for the given server
+            // Reads the article number format string from its option for the given server
             // parameters.
-            _ArtikelFormatstring = _OptiService.HoleStringWert(serverParameter, 189);
+            _ArtikelFormatstring = _OptiService.HoleStringWert(serverParameter, Optikey.Ausgabeformat_Artikelnummer);
         }
 
         private LieferscheinDruckDaten _Wandle()
