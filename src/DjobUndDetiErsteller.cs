@@ -185,11 +185,9 @@ namespace Implementationen
         {
             // This appends to the caller's list, so originalEtiketten also contains the new labels
             // afterwards.
-            var werteZumSpeichern = originalEtiketten;
+            originalEtiketten.AddRange(neueEtiketten);
 
-            werteZumSpeichern.AddRange(neueEtiketten);
-
-            var ergebnisAenderungsspeicherung = _DetiService.SpeichereListe(serverParameter, werteZumSpeichern);
+            var ergebnisAenderungsspeicherung = _DetiService.SpeichereListe(serverParameter, originalEtiketten);
 
             if (ergebnisAenderungsspeicherung.HatFehler()) throw new Exception(ergebnisAenderungsspeicherung.ToString());
         }

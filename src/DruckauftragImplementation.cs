@@ -174,7 +174,7 @@ namespace Implementationen
         {
             // A new key is drawn per order, so one call uses one key per job.
             int keyDauf = _SchluesselGenerator.HoleSchluesselFuer(serverParameter, "dauf");
-            var dauf = new Dauf
+            return new Dauf
             {
                 Status = ElementStatus.Neu,
                 dauf_mandant = serverParameter.Mandant,
@@ -187,24 +187,20 @@ namespace Implementationen
                 dauf_editdat = DatumsHelper.Jetzt(),
                 dauf_direktdruck = direktdruck
             };
-
-            return dauf;
         }
 
         private Daee _ErstelleDruckeinstellungFuerEtikett(ServerParameter serverParameter, int keyDauf, string sortierung, int startEtikett)
         {
-            var etikettDruckeinstellung = new Daee
+            return new Daee
             {
                 daee_mandant = serverParameter.Mandant,
                 daee_key_dauf = keyDauf,
                 daee_sortierung = sortierung,
                 daee_start_etikett = (byte)startEtikett,
-                daee_editor = (int)serverParameter.Editor,
+                daee_editor = serverParameter.Editor,
                 daee_editdat = DatumsHelper.Jetzt(),
                 Status = ElementStatus.Neu
             };
-
-            return etikettDruckeinstellung;
         }
 
         [OperationBehavior(Impersonation = ImpersonationOption.Allowed)]
@@ -254,7 +250,7 @@ namespace Implementationen
             // sorting does the caller's Seitenumbruch flag decide.
             druckeinstellungLieferschein.dale_seitenumbruch = druckauftragParameter.Sortierung != LieferscheinSortierungEnum.MengenPositionRabatt || druckauftragParameter.Seitenumbruch;
             druckeinstellungLieferschein.dale_sortierung = (byte)druckauftragParameter.Sortierung;
-            druckeinstellungLieferschein.dale_editor = (int)parameter.Editor;
+            druckeinstellungLieferschein.dale_editor = parameter.Editor;
             druckeinstellungLieferschein.dale_editdat = DatumsHelper.Jetzt();
             druckeinstellungLieferschein.Status = ElementStatus.Neu;
 

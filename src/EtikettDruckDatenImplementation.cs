@@ -134,8 +134,7 @@ namespace Implementationen
             }
             var filter = Filterkriterium.FilterkriterienFuer(Filtertyp.Kunde, Operator.SelectIn, "kund_key_kund", kundenFilter);
 
-            var ergebnisAdressen = _KundenadressenService.LadeAlleFuerFilter(_ServerParameter, filter);
-            return ergebnisAdressen;
+            return _KundenadressenService.LadeAlleFuerFilter(_ServerParameter, filter);
         }
 
         private void _HoleDruckJob()
@@ -252,7 +251,7 @@ namespace Implementationen
                 Farbe_Nr = daten.Farbe,
                 EtikettDrucken = true,
                 Ettyp = _Djob.djob_ettyp,
-                SeitenwechselIndikator = (short)_Djob.djob_druck_typ,
+                SeitenwechselIndikator = _Djob.djob_druck_typ,
                 PrinterName = _Djob.djob_printername,
                 Trmk = daten.Handelsmarke,
                 Groessengang = daten.Groessengang,

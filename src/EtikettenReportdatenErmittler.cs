@@ -66,10 +66,9 @@ namespace Implementationen
             if (string.IsNullOrEmpty(sortierungsliste))
                 return string.Empty;
 
-            string[] sortierungsliste2 = sortierungsliste.Split(',');
             string sortStatement = string.Empty;
             string sort = string.Empty;
-            foreach (var sortIndex in sortierungsliste2)
+            foreach (var sortIndex in sortierungsliste.Split(','))
             {
                 switch (sortIndex)
                 {

@@ -259,7 +259,7 @@ namespace Implementationen
         /// </summary>
         private EtikettDruckDaten _ErstelleDruckdaten(IEtikettendaten etikettendaten)
         {
-            var druckEtikett = new EtikettDruckDaten
+            return new EtikettDruckDaten
             {
                 Sprache = _ServerParameter.Sprache,
                 Warengruppe = _SetzeString(etikettendaten.Warengruppe),
@@ -339,8 +339,6 @@ namespace Implementationen
                 KundenNr = _SetzeString(etikettendaten.KundNummer),
                 KundenOrt = _SetzeString(etikettendaten.KundOrt)
             };
-
-            return druckEtikett;
         }
 
         /// <summary>

@@ -30,17 +30,15 @@ namespace Implementationen
             if (string.IsNullOrWhiteSpace(sortierung))
                 return listeDerSortierElemente;
 
-            var sortierschluesseln = sortierung.Split(',');
-
             var leer1 = false;
             var leer2 = false;
             var seitenumbruch = false;
 
-            foreach (var sortierschluessel in sortierschluesseln)
+            foreach (var sortierschluesselText in sortierung.Split(','))
             {
                 // Convert.ToInt16 throws on text that is not a number or lies outside the short
                 // range, such as " 5x" or "40000".
-                var sortierSchluessel = Convert.ToInt16(sortierschluessel);
+                var sortierSchluessel = Convert.ToInt16(sortierschluesselText);
 
                 // With no flag pending, only keys 79 to 82 become an element. Any other plain key
                 // is dropped without an entry.

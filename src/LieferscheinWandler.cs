@@ -93,10 +93,8 @@ namespace Implementationen
                 _ErstelleLieferscheinFuer(lsDaten);
             }
 
-            var lieferscheinVariablen = _LieferscheinVariablenFueller.Fuelle(_ServerParameter,
-                                                                             _LieferscheinDruckDaten);
-
-            _LieferscheinDruckDaten.Variablen = lieferscheinVariablen;
+            _LieferscheinDruckDaten.Variablen = _LieferscheinVariablenFueller.Fuelle(_ServerParameter,
+                                                                                     _LieferscheinDruckDaten);
             return _LieferscheinDruckDaten;
         }
 
