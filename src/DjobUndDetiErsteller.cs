@@ -39,11 +39,11 @@ namespace Implementationen
 
                 // PruefeObAusgewaehltesLayoutVorhanden
                 druckauftragParameter.ReportName = _ErmittleVorhandenesLayout(druckauftragParameter.ReportName, aktuellerDjob);
-                var ergbnisUeberpruefungLayout = _PruefeObAusgewaehltesLayoutAufDemRechnerExistiert(
+                var ergebnisUeberpruefungLayout = _PruefeObAusgewaehltesLayoutAufDemRechnerExistiert(
                     serverParameter, druckauftragParameter);
 
-                if (!ergbnisUeberpruefungLayout.Erfolgreich())
-                    return Ergebnis<DruckauftragParameterEtikett>.Fehlschlag(ergbnisUeberpruefungLayout.Fehler, null);
+                if (!ergebnisUeberpruefungLayout.Erfolgreich())
+                    return Ergebnis<DruckauftragParameterEtikett>.Fehlschlag(ergebnisUeberpruefungLayout.Fehler, null);
 
                 // ErstelleNeuenDjob
                 var neueDjobNr = _KopiereDjobEintrag(serverParameter, aktuelleDjobNr, druckauftragParameter.ReportName);

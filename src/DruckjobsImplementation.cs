@@ -38,10 +38,10 @@ namespace Implementationen
         }
 
         public DruckjobsImplementation(IDruckjobsMapper mapper,
-            IDruckauftragService drauckauftragService, IDruckjobsEtikettenDatenService druckjobsEtikettenDatenImplementation) :
+            IDruckauftragService druckauftragService, IDruckjobsEtikettenDatenService druckjobsEtikettenDatenImplementation) :
             base(mapper)
         {
-            _DruckauftragImplementation = drauckauftragService;
+            _DruckauftragImplementation = druckauftragService;
             _DruckjobsEtikettenDatenImplementation = druckjobsEtikettenDatenImplementation;
         }
 

@@ -170,7 +170,7 @@ namespace Implementationen
             if (daten != null && daten.Any())
             {
                 foreach (var etikett in daten)
-                    etikettDruckDatenListe.Add(_ErstellteEtikettDruckDaten(etikett));
+                    etikettDruckDatenListe.Add(_ErstelleEtikettDruckDaten(etikett));
             }
             return etikettDruckDatenListe;
         }
@@ -213,7 +213,7 @@ namespace Implementationen
             };
         }
 
-        private EtikettDruckDaten _ErstellteEtikettDruckDaten(Etikettendaten daten)
+        private EtikettDruckDaten _ErstelleEtikettDruckDaten(Etikettendaten daten)
         {
             return new EtikettDruckDaten
             {

@@ -167,14 +167,14 @@ namespace Implementationen
 
         private void _EntferneBildNamenFallsNichtBenoetigt(EtikettenErgebnis etikettenErgebnis, EtikettenParameter etikettenParameter)
         {
-            if (!_IstErgebnisGueltigt(etikettenErgebnis))
+            if (!_IstErgebnisGueltig(etikettenErgebnis))
                 return;
 
             if (!etikettenParameter.FeldListe.Contains("Picture"))
                 etikettenErgebnis.Daten.ToList().ForEach(x => x.Bild = string.Empty);
         }
 
-        private bool _IstErgebnisGueltigt(EtikettenErgebnis etikettenErgebnis)
+        private bool _IstErgebnisGueltig(EtikettenErgebnis etikettenErgebnis)
         {
             return etikettenErgebnis.Daten != null && etikettenErgebnis.Daten.Any();
         }

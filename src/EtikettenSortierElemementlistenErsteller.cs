@@ -42,7 +42,7 @@ namespace Implementationen
 
                 // With no flag pending, only keys 79 to 82 become an element. Any other plain key
                 // is dropped without an entry.
-                if (_SollEinSortierelementErstelltWerden(leer1, leer2, seitenumbruch, sortierSchluessel))
+                if (_SollKeinSortierelementErstelltWerden(leer1, leer2, seitenumbruch, sortierSchluessel))
                 {
                 }
                 else if (_SortierSchluesselIstEinElement(sortierSchluessel))
@@ -79,7 +79,7 @@ namespace Implementationen
                    sortierSchluessel != 78 && sortierSchluessel != 83 && sortierSchluessel != 84;
         }
 
-        private static bool _SollEinSortierelementErstelltWerden(bool leer1, bool leer2, bool seitenumbruch,
+        private static bool _SollKeinSortierelementErstelltWerden(bool leer1, bool leer2, bool seitenumbruch,
                                                                 short sortierSchluessel)
         {
             return !leer1 && !leer2 && !seitenumbruch &&

@@ -32,7 +32,7 @@ namespace Implementationen
         /// <summary>
         /// Eigenschaft, die Auskunft gibt, ob diese Instanz ein Leeretikett-Platzhalter ist, welches als letztes einer Liste <see cref="IEtikettenSortierElemement"/> sein muss.
         /// <remarks>
-        /// Achtung: Wird manuell von <see cref="EtikettenSortierElementlistenErsteller"/> gesetzt.
+        /// Achtung: Wird manuell von <see cref="EtikettenSortierElemementlistenErsteller"/> gesetzt.
         /// </remarks>
         /// <remarks>
         /// Wird weder gespeichert, noch in irgendwelche Reports eingebunden.
@@ -43,7 +43,7 @@ namespace Implementationen
         /// <summary>
         /// Eigenschaft, die bestimmt, ob ein Artikel-Element aus der Datenbank bei einer Änderung dieser Instanz zu einem Seitenwechsel gedruckt werden soll.
         /// <remarks>
-        /// Achtung: Wird manuell von <see cref="EtikettenSortierElementlistenErsteller"/> gesetzt - ist also OK, wenn man ein "new" benutzt.
+        /// Achtung: Wird manuell von <see cref="EtikettenSortierElemementlistenErsteller"/> gesetzt - ist also OK, wenn man ein "new" benutzt.
         /// </remarks>
         /// </summary>
         bool IstSeitenwechsel { get; set; }

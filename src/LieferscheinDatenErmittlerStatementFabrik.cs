@@ -28,7 +28,7 @@ namespace Implementationen
 
 		public LieferscheinDatenErmittlerStatementFabrik()
 		{
-			_InitialiereListe();
+			_InitialisiereListe();
 			_DefiniereSqlStatements();
 		}
 
@@ -36,7 +36,7 @@ namespace Implementationen
 
 		#region Methoden
 
-		private void _InitialiereListe()
+		private void _InitialisiereListe()
 		{
 			// The column order and names here must match the second SELECT, since the extender
 			// works from this list.

@@ -48,10 +48,10 @@ namespace Implementationen
             _InitialisiereTexte(serverParameter);
 
             _LieferscheinDruckDaten = lieferscheinDruckDaten;
-            return _ErstelleLiefscheineVariablenFuerDruck();
+            return _ErstelleLieferscheinVariablenFuerDruck();
         }
 
-        private LieferscheinVariablen _ErstelleLiefscheineVariablenFuerDruck()
+        private LieferscheinVariablen _ErstelleLieferscheinVariablenFuerDruck()
         {
             _Lieferscheinvariablen = new LieferscheinVariablen
                                      {Liste = new Dictionary<int, LDV>()};

@@ -21,7 +21,7 @@ namespace Implementationen
         private readonly ILieferscheinVariablenFueller _LieferscheinVariablenFueller;
 
         private ServerParameter _ServerParameter;
-        private LieferscheinErgebnis _LiefscheinErgebnis;
+        private LieferscheinErgebnis _LieferscheinErgebnis;
         private LieferscheineParameter _LieferscheinParameter;
         private LieferscheinDruckDaten _LieferscheinDruckDaten;
 
@@ -64,7 +64,7 @@ namespace Implementationen
                                     LieferscheineParameter lieferscheinParameter)
         {
             _ServerParameter = serverParameter;
-            _LiefscheinErgebnis = lieferscheinErgebnis;
+            _LieferscheinErgebnis = lieferscheinErgebnis;
             _LieferscheinParameter = lieferscheinParameter;
             _LieferscheinDruckDaten = new LieferscheinDruckDaten
                                       {
@@ -88,7 +88,7 @@ namespace Implementationen
             _AnFilialeAlt = -1;
             _VonFilialeAlt = -1;
 
-            foreach (var lsDaten in _LiefscheinErgebnis.Daten)
+            foreach (var lsDaten in _LieferscheinErgebnis.Daten)
             {
                 _ErstelleLieferscheinFuer(lsDaten);
             }
